@@ -1,0 +1,11 @@
+// Stand-in for the analytics service (UnityEngine.Analytics): events are logged, not sent.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Analytics {
+	public static class Analytics {
+		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData) {
+			Debug.Log("Analytics: " + customEventName + " " + string.Join(", ", eventData.Select(e => e.Key + "=" + e.Value)));
+		}
+	}
+}
