@@ -158,6 +158,7 @@ namespace UnityEngine {
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<GameObject> taps = new List<GameObject>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+		static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 		static List<MonoBehaviour> sleeping;
 		static int frameCount;
 		internal static string pendingScene;
@@ -278,8 +279,12 @@ namespace UnityEngine {
 			}
 		}
 
+		/// <summary>Each script type is looked up once a message, since Update and FixedUpdate go out every frame.</summary>
 		static void Send(MonoBehaviour behaviour, string message) {
-			MethodInfo method = behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
+			var key = (behaviour.GetType(), message);
+			if (!messages.TryGetValue(key, out MethodInfo method)) {
+				method = messages[key] = key.Item1.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
+			}
 			method?.Invoke(behaviour, null);
 		}
 
