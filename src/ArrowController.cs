@@ -44,6 +44,7 @@ public class ArrowController : MonoBehaviour
 		}
 		// The arrow jumps only after delayTime has passed since WarpOut was triggered.
 		transform.position = newPos;
+		startTime = Time.time;
 		while (Time.time - startTime < delayTime )
 		{
 			yield return null;

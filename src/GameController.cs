@@ -501,7 +501,9 @@ public class GameController : MonoBehaviour {
 
 	public void ConfirmShowHint() {
 		// hintAvailable is reset only by StartNewGame, allowing one hint per game.
-		if (hintAvailable) {
+		if (hintAvailable && Stats.totalCoins < GlobalVariables.COINS_PER_HINT) {
+			prompt.Prompt ("You need " + GlobalVariables.COINS_PER_HINT + " coins to get a hint.", 2f);
+		} else if (hintAvailable) {
 			ScreenManager.ShowDialog ("Use " + GlobalVariables.COINS_PER_HINT + " coins to get a hint?", ShowHintMode);
 		} else {
 			prompt.Prompt ("Only 1 hint is allowed per game.", 2f);
@@ -509,7 +511,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	void ShowHintMode() {
-		// Coins are deducted with no balance check, so the total can fall below zero.
+		// ConfirmShowHint has checked that the coins cover the hint.
 		BackupTotalCoinsLocally(-GlobalVariables.COINS_PER_HINT);
 		RefreshStatsUI();
 

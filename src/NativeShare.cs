@@ -47,35 +47,38 @@ public class NativeShare : MonoBehaviour {
 		}
 
         // Android Java classes are unavailable in the editor, so there the coroutine only clears
-        // the flag.
-        if (!Application.isEditor)
-        {
+        // the flag. It is cleared even when starting the share throws, so later taps still share.
+        try {
+            if (!Application.isEditor)
+            {
 
-            // Create Share Intent
-            AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
-            AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
-            intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
+                // Create Share Intent
+                AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
+                AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
+                intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
 
-            // Create File
-            AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-            AndroidJavaObject fileObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + screenShotPath);
+                // Create File
+                AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
+                AndroidJavaObject fileObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + screenShotPath);
 
-            // Set Intent Extra's
-            intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), fileObject);
-            intentObject.Call<AndroidJavaObject>("setType", "image/png");
-            intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), shareMessage);
+                // Set Intent Extra's
+                intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), fileObject);
+                intentObject.Call<AndroidJavaObject>("setType", "image/png");
+                intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), shareMessage);
 
 
-            AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+                AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
 
-            // Create chooser and set chooser title
-            AndroidJavaObject jChooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, subject);
+                // Create chooser and set chooser title
+                AndroidJavaObject jChooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, subject);
 
-            // Start Activity
-            currentActivity.Call("startActivity", jChooser);
+                // Start Activity
+                currentActivity.Call("startActivity", jChooser);
 
+            }
+        } finally {
+            isProcessing = false;
         }
-        isProcessing = false;
     }
 }

@@ -99,6 +99,12 @@ public class WallController : MonoBehaviour {
     }
 
     public void GenerateWallSprite() {
+        // The previous open's sprite and texture are released before new ones are made.
+        if (texture != null) {
+            Destroy(image.sprite);
+            Destroy(texture);
+        }
+
         // Image size: 600 x 584 px; 5 x 20 games.
         texture = new Texture2D(IMAGE_WIDTH, IMAGE_HEIGHT, TextureFormat.ARGB32, false);
 

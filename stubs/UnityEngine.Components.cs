@@ -127,7 +127,7 @@ namespace UnityEngine {
 	public enum TextureFormat { ARGB32 }
 
 	/// <summary>A pixel store; row 0 is the bottom row of the image.</summary>
-	public class Texture2D {
+	public class Texture2D : Object {
 		Color[] pixels;
 
 		public int width { get; }
@@ -173,7 +173,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Sprite {
+	public class Sprite : Object {
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 

@@ -11,6 +11,24 @@ using System.Reflection;
 namespace UnityEngine {
 	public class Object {
 		public virtual string name { get; set; }
+		internal bool destroyed;
+
+		/// <summary>As in the engine, a destroyed object compares equal to null.</summary>
+		public static bool operator ==(Object a, Object b) {
+			return a is null || a.destroyed ? b is null || b.destroyed : ReferenceEquals(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b) {
+			return !(a == b);
+		}
+
+		public override bool Equals(object other) {
+			return base.Equals(other);
+		}
+
+		public override int GetHashCode() {
+			return base.GetHashCode();
+		}
 
 		public static GameObject Instantiate(GameObject original) {
 			var copy = new GameObject(original.name + "(Clone)");
@@ -21,9 +39,12 @@ namespace UnityEngine {
 			return copy;
 		}
 
-		public static void Destroy(GameObject obj) {
-			obj.transform.parent = null;
-			Engine.Remove(obj);
+		public static void Destroy(Object obj) {
+			if (obj is GameObject gameObject) {
+				gameObject.transform.parent = null;
+				Engine.Remove(gameObject);
+			}
+			obj.destroyed = true;
 		}
 
 		public static void DontDestroyOnLoad(GameObject obj) {
@@ -34,7 +55,6 @@ namespace UnityEngine {
 	public class GameObject : Object {
 		internal readonly List<Component> components = new List<Component>();
 		internal bool keepOnLoad;
-		internal bool destroyed;
 
 		public GameObject(string name) {
 			this.name = name;
@@ -347,7 +367,7 @@ namespace UnityEngine {
 	}
 
 	public static class Application {
-		static string dataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "code-breaker");
+		static string dataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "code-breaker");
 
 		/// <summary>The folder for saved files, created on first use; tests set their own.</summary>
 		public static string persistentDataPath {

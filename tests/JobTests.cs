@@ -170,6 +170,16 @@ public class JobTests : GameTest {
 		Tap("Hint");
 		Assert.Equal("Only 1 hint is allowed per game.", Text("Prompt"));
 		Assert.Equal("Coins\n10", Text("Coins"));
+
+		// A player with fewer coins than the price gets no hint.
+		File.WriteAllText(Path.Combine(dataPath, "prefs.txt"), "TOTAL_COINS\t5");
+		Start();
+		NewGame();
+		Tap("Pause Button");
+		Run(1f);
+		Tap("Hint");
+		Assert.Equal("You need 10 coins to get a hint.", Text("Prompt"));
+		Assert.Equal("Coins\n5", Text("Coins"));
 	}
 
 	[Fact]
@@ -185,6 +195,9 @@ public class JobTests : GameTest {
 		Assert.Equal(GlobalVariables.BACKGROUND_COLOR, pixels[29 * 600 + 4]);
 		Tap("Wall/Close");
 		Assert.False(Bool("Canvas/Wall", "opened"));
+		// Opening it again releases the last open's texture.
+		Tap("My Wall");
+		Assert.True(wall == null);
 	}
 
 	[Fact]
