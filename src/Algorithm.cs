@@ -17,10 +17,10 @@ public class Algorithm
 	
 	public void GenerateCode(bool repeatable)
 	{
-		List<int> indice = new List<int>();
+		List<int> indices = new List<int>();
 		for( int i = 0; i < 6; ++i)
 		{
-			indice.Add(i);
+			indices.Add(i);
 		}
 
 		// Without repeats each pick draws from the remaining list. After two picks four colors
@@ -28,15 +28,15 @@ public class Algorithm
 		for( int i = 0; i < 4; ++i)
 		{
 			int index = UnityEngine.Random.Range( 0, repeatable ? 6 : (6 - i));
-			m_ColorIndex[i] = indice[index];
+			m_ColorIndex[i] = indices[index];
 
 			if ( !repeatable )
 			{
 				for( int j = 0; j < 6 - i; ++j)
 				{
-					if ( indice[j] == m_ColorIndex[i] )
+					if ( indices[j] == m_ColorIndex[i] )
 					{
-						indice.RemoveAt(j);
+						indices.RemoveAt(j);
 						break;
 					}
 				}
@@ -62,14 +62,14 @@ public class Algorithm
 	{
 		correctCount = 0;
 		halfCorrectCount = 0;
-		bool[] correctyArray = new bool[4];
+		bool[] guessMatched = new bool[4];
 		bool[] checkArray = new bool[4];
 
 		for (int i = 0; i < 4; ++ i)
 		{
 			if ( m_ColorIndex[i] == colorIndex[i])
 			{
-				correctyArray[i] = true;
+				guessMatched[i] = true;
 				checkArray[i] = true;
 				correctCount ++;
 			}
@@ -77,7 +77,7 @@ public class Algorithm
 
 		for (int i = 0; i < 4; ++ i)
 		{
-			if ( correctyArray[i])
+			if ( guessMatched[i])
 				continue;
 
 			for (int j = 0; j < 4; ++ j)
@@ -88,7 +88,7 @@ public class Algorithm
 				if( m_ColorIndex[j] == colorIndex[i])
 				{
 					checkArray[j] = true;
-					correctyArray[i] = true;
+					guessMatched[i] = true;
 					halfCorrectCount ++;
 					break;
 				}

@@ -12,15 +12,15 @@ public class GameHistory {
     public static string gameHistory;
 
     public static int GetTileHistory(int gameIndex, int tileIndex) {
-		int pathIndex = GetTileHistoryIndex (gameIndex, tileIndex);
+		int historyIndex = GetTileHistoryIndex (gameIndex, tileIndex);
 
 		// Returns -1 for a slot not yet written; a partly filled string ends before the slot's two
 		// characters.
-		if (pathIndex >= gameHistory.Length - 1) {
+		if (historyIndex >= gameHistory.Length - 1) {
 			return -1;
 		}
 
-		string tileHistory = gameHistory.Substring (pathIndex, 2);
+		string tileHistory = gameHistory.Substring (historyIndex, 2);
 
 		return int.Parse (tileHistory);
 	}
@@ -36,15 +36,15 @@ public class GameHistory {
 	}
 
 	public static void SetTileHistory(int tileIndex, int colorIndex) {
-		int pathIndex = GetTileHistoryIndex (gameIndex, tileIndex);
+		int historyIndex = GetTileHistoryIndex (gameIndex, tileIndex);
 
 		// Before the ring is full the string only grows by appending; afterwards the oldest slot
 		// is overwritten in place. Append assumes the tiles are written in order 0 to 3.
 		if (playCount < GlobalVariables.WALL_MAX_GAME_COUNT) {
 			gameHistory += colorIndex.ToString ("D2");
 		} else {
-			gameHistory = gameHistory.Remove (pathIndex, 2);
-			gameHistory = gameHistory.Insert (pathIndex, colorIndex.ToString ("D2"));
+			gameHistory = gameHistory.Remove (historyIndex, 2);
+			gameHistory = gameHistory.Insert (historyIndex, colorIndex.ToString ("D2"));
 		}
 	}
 }

@@ -66,16 +66,16 @@ public class TileController : MonoBehaviour {
     /// point, sin(π/4) ≈ 0.707 gives scale 2.12 and alpha 0.22.
     /// </summary>
     public IEnumerator TouchEffect(Color pickedColor) {
-        GameObject outlinePrefab = Instantiate(tileFramePrefab);
+        GameObject tileFrame = Instantiate(tileFramePrefab);
 
-        outlinePrefab.transform.position = transform.position;
+        tileFrame.transform.position = transform.position;
 
         float duration = 0.5f;
         float elapsed = 0f;
         float scale = 1f;
         float alpha = 1f;
 
-        SpriteRenderer renderer = outlinePrefab.GetComponent<SpriteRenderer>();
+        SpriteRenderer renderer = tileFrame.GetComponent<SpriteRenderer>();
         renderer.color = pickedColor;
         Color color = renderer.color;
 
@@ -89,7 +89,7 @@ public class TileController : MonoBehaviour {
                 alpha = 0f;
             }
 
-            outlinePrefab.transform.localScale = new Vector3(scale, scale, 1f);
+            tileFrame.transform.localScale = new Vector3(scale, scale, 1f);
 
             color.a = alpha;
             renderer.color = color;
@@ -99,7 +99,7 @@ public class TileController : MonoBehaviour {
 
         // The frame is a separate object, so it is destroyed here. If the coroutine stops early,
         // for example when this object is deactivated, the frame stays behind.
-        Destroy(outlinePrefab);
+        Destroy(tileFrame);
 
         yield return null;
     }
