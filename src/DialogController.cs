@@ -21,7 +21,7 @@ public class DialogController : MonoBehaviour
 	/// </summary>
 	public void DoModal(string caption, UnityEngine.Events.UnityAction yesEvent, UnityEngine.Events.UnityAction noEvent)
 	{
-		this.caption.GetComponent<Text>().text = caption;
+		this.caption.text = caption;
 		OKButton.gameObject.SetActive( false );
 		yesButton.gameObject.SetActive( true );
 		noButton.gameObject.SetActive( true );
@@ -48,7 +48,7 @@ public class DialogController : MonoBehaviour
 	public void DoModal(string caption, UnityEngine.Events.UnityAction OKEvent)
 	{
 		// OK mode hides yes/no, so only one set of buttons is active at a time.
-		this.caption.GetComponent<Text>().text = caption;
+		this.caption.text = caption;
 		OKButton.gameObject.SetActive( true );
 		yesButton.gameObject.SetActive( false );
 		noButton.gameObject.SetActive( false );

@@ -61,8 +61,8 @@ public class GameController : MonoBehaviour {
 
 		// Initialize color palette
 		for (int i = 0; i < 6; i++) {
-            string colorName = "Color (" + (i).ToString() + ")";
-            string containerName = "Color Container (" + (i).ToString() + ")";
+            string colorName = "Color (" + i.ToString() + ")";
+            string containerName = "Color Container (" + i.ToString() + ")";
 			colorPicker[i] = transform.Find("Color Palette").Find(containerName).Find(colorName).gameObject.GetComponent<ColorPaletteController>();
 			// The palette's sprite colours are the colours used for the secret code, so a code
 			// index maps to colors[index].
@@ -77,7 +77,7 @@ public class GameController : MonoBehaviour {
 		// Initialize arrow
 		arrow = transform.Find ("Arrow Container").gameObject.GetComponent<ArrowController>();
 
-		prompt = GameObject.Find ("Prompt").gameObject.GetComponent<PromptController> ();
+		prompt = GameObject.Find ("Prompt").GetComponent<PromptController> ();
 
 		// Setup playerpref
 		SecurePlayerPrefs.Init();
@@ -326,8 +326,7 @@ public class GameController : MonoBehaviour {
 		}
 
 		algo.GenerateCode (true);
-		int[] code = new int[4];
-		code = algo.GetCode ();
+		int[] code = algo.GetCode ();
 
 		for (int i = 0; i < 4; i++) {
 			solution [i].solutionColor = colors [code [i]];
@@ -562,7 +561,6 @@ public class GameController : MonoBehaviour {
 
 		while (elapsed < duration) {
 			elapsed += Time.deltaTime;
-			new WaitForSeconds (2f);
 			yield return null;
 		}
 	}

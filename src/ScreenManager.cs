@@ -147,7 +147,6 @@ public class ScreenManager : MonoBehaviour {
 
         while (elapsed < duration) {
             elapsed += Time.deltaTime;
-            new WaitForSeconds(1f);
             yield return null;
         }
     }

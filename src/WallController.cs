@@ -110,11 +110,10 @@ public class WallController : MonoBehaviour {
 
         GenerateWallImage();
 
-        Sprite sprite = new Sprite();
-        sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0f, 0f), 100f);
+        Sprite sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0f, 0f), 100f);
 
-        image.GetComponent<Image>().sprite = sprite;
-        image.GetComponent<Image>().preserveAspect = true;
+        image.sprite = sprite;
+        image.preserveAspect = true;
 
     }
 
