@@ -18,7 +18,7 @@ public class Algorithm
 	public void GenerateCode(bool repeatable)
 	{
 		List<int> indices = new List<int>();
-		for( int i = 0; i < 6; ++i)
+		for( int i = 0; i < GlobalVariables.TOTAL_COLORS; ++i)
 		{
 			indices.Add(i);
 		}
@@ -27,12 +27,12 @@ public class Algorithm
 		// remain, so Range(0, 4) stays in bounds.
 		for( int i = 0; i < 4; ++i)
 		{
-			int index = UnityEngine.Random.Range( 0, repeatable ? 6 : (6 - i));
+			int index = UnityEngine.Random.Range( 0, repeatable ? GlobalVariables.TOTAL_COLORS : (GlobalVariables.TOTAL_COLORS - i));
 			m_ColorIndex[i] = indices[index];
 
 			if ( !repeatable )
 			{
-				for( int j = 0; j < 6 - i; ++j)
+				for( int j = 0; j < GlobalVariables.TOTAL_COLORS - i; ++j)
 				{
 					if ( indices[j] == m_ColorIndex[i] )
 					{

@@ -15,12 +15,12 @@ public class GameController : MonoBehaviour {
 	TileController[,] tiles = new TileController[GlobalVariables.MAX_ATTEMPTS, 4];
 	MarkerController[] markers = new MarkerController[GlobalVariables.MAX_ATTEMPTS];
 	SolutionTileController[] solution = new SolutionTileController[4];
-	ColorPaletteController[] colorPicker = new ColorPaletteController[6];
+	ColorPaletteController[] colorPicker = new ColorPaletteController[GlobalVariables.TOTAL_COLORS];
 	BtnCheckController btnCheck;
 	ArrowController arrow;
 	PromptController prompt;
 
-	Color[] colors = new Color[6];
+	Color[] colors = new Color[GlobalVariables.TOTAL_COLORS];
 
 	Algorithm algo = new Algorithm ();
 
@@ -60,7 +60,7 @@ public class GameController : MonoBehaviour {
 		}
 
 		// Initialize color palette
-		for (int i = 0; i < 6; i++) {
+		for (int i = 0; i < GlobalVariables.TOTAL_COLORS; i++) {
             string colorName = "Color (" + i.ToString() + ")";
             string containerName = "Color Container (" + i.ToString() + ")";
 			colorPicker[i] = transform.Find("Color Palette").Find(containerName).Find(colorName).gameObject.GetComponent<ColorPaletteController>();
@@ -255,7 +255,7 @@ public class GameController : MonoBehaviour {
 	int CalculateScore(float time, int row) {
 		// Rows used count from zero, so solving on the first row doubles 2^10 = 1024 and on the
 		// last row 2^1 = 2.
-		float multiplier = Mathf.Pow (2, (10 - row));
+		float multiplier = Mathf.Pow (2, (GlobalVariables.MAX_ATTEMPTS - row));
 		// Natural log of the time: 60 seconds gives about 1000 / 4.09 ≈ 244, so a first-row solve
 		// in a minute scores about 250000. Times of one second or less make the log zero or
 		// negative.

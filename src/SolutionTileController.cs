@@ -27,7 +27,7 @@ public class SolutionTileController : MonoBehaviour {
     }
 
     public void ResetColor() {
-        spriteRenderer.color = new Color(0.2157f, 0.2196f, 0.2157f, 1f);
+        spriteRenderer.color = GlobalVariables.DEFAULT_COLOR;
     }
 
     /// <summary>

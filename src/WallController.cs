@@ -76,13 +76,13 @@ public class WallController : MonoBehaviour {
 
         for (int i = 0; i < 50; i++) {
             GameHistory.IncrementPlayCount();
-            for (int j = 0; j < 4; j++) {
+            for (int j = 0; j < COLORS_PER_GAME; j++) {
                 // The integer Random.Range excludes its upper bound, so indices are 0 to 5.
-                GameHistory.SetTileHistory(j, Random.Range(0, 6));
+                GameHistory.SetTileHistory(j, Random.Range(0, GlobalVariables.TOTAL_COLORS));
             }
         }
 
-        for (int i = 0; i < 100; i++) {
+        for (int i = 0; i < GlobalVariables.WALL_MAX_GAME_COUNT; i++) {
             PlotGame(i);
         }
         texture.Apply();
@@ -91,7 +91,7 @@ public class WallController : MonoBehaviour {
     public void GenerateWallImage() {
         ClearImage(GlobalVariables.BACKGROUND_COLOR);
 
-        for (int i = 0; i < 100; i++) {
+        for (int i = 0; i < GlobalVariables.WALL_MAX_GAME_COUNT; i++) {
             PlotGame(i);
         }
 
