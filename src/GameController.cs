@@ -236,20 +236,20 @@ public class GameController : MonoBehaviour {
 
 		// Achievements
 		if (time < 60f) {
-			PlayGamesPlatform.Instance.UnlockAchievement("<achievement-on-1-minute-id>", (_bool) => { /* Silence */ });
+			PlayGamesPlatform.Instance.UnlockAchievement("<achievement-on-1-minute-id>", (bool success) => { /* Silence */ });
 		} else if (time < 120f) {
-			PlayGamesPlatform.Instance.UnlockAchievement("<achievement-on-2-minute-id>", (_bool) => { /* Silence */ });
+			PlayGamesPlatform.Instance.UnlockAchievement("<achievement-on-2-minute-id>", (bool success) => { /* Silence */ });
 		} else if (time < 180f) {
-			PlayGamesPlatform.Instance.UnlockAchievement("<achievement-on-3-minute-id>", (_bool) => { /* Silence */ });
+			PlayGamesPlatform.Instance.UnlockAchievement("<achievement-on-3-minute-id>", (bool success) => { /* Silence */ });
 		} else if (time < 300f) {
-			PlayGamesPlatform.Instance.UnlockAchievement("<achievement-on-5-minute-id>", (_bool) => { /* Silence */ });
+			PlayGamesPlatform.Instance.UnlockAchievement("<achievement-on-5-minute-id>", (bool success) => { /* Silence */ });
 		}
 
 		// Incremental achievements
-		PlayGamesPlatform.Instance.IncrementAchievement("<achievement-code-breakers-l1-id>", 1, (_bool) => { /* Nothing */ });
-		PlayGamesPlatform.Instance.IncrementAchievement("<achievement-code-breakers-l2-id>", 1, (_bool) => { /* Nothing */ });
-		PlayGamesPlatform.Instance.IncrementAchievement("<achievement-code-breakers-l3-id>", 1, (_bool) => { /* Nothing */ });
-		PlayGamesPlatform.Instance.IncrementAchievement("<achievement-code-breakers-l4-id>", 1, (_bool) => { /* Nothing */ });
+		PlayGamesPlatform.Instance.IncrementAchievement("<achievement-code-breakers-l1-id>", 1, (bool success) => { /* Nothing */ });
+		PlayGamesPlatform.Instance.IncrementAchievement("<achievement-code-breakers-l2-id>", 1, (bool success) => { /* Nothing */ });
+		PlayGamesPlatform.Instance.IncrementAchievement("<achievement-code-breakers-l3-id>", 1, (bool success) => { /* Nothing */ });
+		PlayGamesPlatform.Instance.IncrementAchievement("<achievement-code-breakers-l4-id>", 1, (bool success) => { /* Nothing */ });
 	}
 
 	int CalculateScore(float time, int row) {
